@@ -37,7 +37,7 @@ namespace Normeren.Extensions.Mapping {
             return cv;
         }
 
-        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, DataTypeTriggers dataTypeTriggers, Aliases aliases, Exclusions exclusions) where T : new() {
+        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, DataTypeTriggers dataTypeTriggers, Aliases aliases, Exclusions exclusions = null) where T : new() {
             var retVal = new List<T>();
             var props = Helper.GetProperties<T>();
             foreach (DataRow row in source.Rows) {
@@ -61,7 +61,7 @@ namespace Normeren.Extensions.Mapping {
         }
 
 
-        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, PropertyNameTriggers propertyNameTriggers, Aliases aliases, Exclusions exclusions) where T : new() {
+        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, PropertyNameTriggers propertyNameTriggers, Aliases aliases, Exclusions exclusions = null) where T : new() {
             var retVal = new List<T>();
             var props = Helper.GetProperties<T>();
             foreach (DataRow row in source.Rows) {
@@ -85,7 +85,7 @@ namespace Normeren.Extensions.Mapping {
         }
 
 
-        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, Aliases aliases, Exclusions exclusions) where T : new() {
+        public static IEnumerable<T> MapToObjectList<T>(this DataTable source, Aliases aliases, Exclusions exclusions = null) where T : new() {
             return source.MapToObjectList<T>(new PropertyNameTriggers(), aliases, exclusions);
         }
 

@@ -120,6 +120,18 @@ namespace Normeren.Extensions.Mapping {
             return mapAction.Map<T>(destination);
         }
 
+        public static T MapProperties<T>(object source) where T : new() {
+            return source.Map<T>();
+        }
+
+        public static T MapProperties<T>(object source, PropertyNameTriggers propertyNameTriggers, Aliases aliases, Exclusions exclusions) where T : new() {
+            return new MapAction { Source = source, SourceType = source.GetType(), PropertyNameTriggers = propertyNameTriggers, Aliases = aliases, Exclusions = exclusions }.Map<T>();
+        }
+
+        public static T MapProperties<T>(object source, DataTypeTriggers dataTypeTriggers, Aliases aliases, Exclusions exclusions) where T : new() {
+            return new MapAction { Source = source, SourceType = source.GetType(), DataTypeTriggers = dataTypeTriggers, Aliases = aliases, Exclusions = exclusions }.Map<T>();
+        }
+
         public static EnumerationMapAction ForGroup<T>(this IEnumerable<T> sourceEnumeration) where T : class, new() {
             EnumerationMapAction mapAction = new EnumerationMapAction() { Source = sourceEnumeration, SourceType = typeof(T), SourceEnumaration = sourceEnumeration };
             return mapAction;
