@@ -180,6 +180,11 @@ namespace Normeren.Extensions.Mapping.Tests
             Assert.IsTrue(objectList.ElementAt(1).MyString == "AAA");
             Assert.IsTrue(objectList.ElementAt(1).MyInt == 100);
             Assert.IsTrue(objectList.ElementAt(1).MyInt2 == 17);
+
+            var excludedList = table.MapToObjectList<TestClass>(new Aliases { { "MyString", "MYSTRING" } }, new Exclusions { "MYSTRING", "MyInt" });
+            Assert.IsNull(excludedList.ElementAt(1).MyString);
+            Assert.AreEqual(0, excludedList.ElementAt(1).MyInt);
+            Assert.AreEqual(17, excludedList.ElementAt(1).MyInt2);
         }
 
         [TestMethod]
@@ -256,6 +261,31 @@ namespace Normeren.Extensions.Mapping.Tests
             Assert.IsTrue(
                 destList[1].MyInt == 7003 && destList[1].SpecialName == 7004
                 && destList[1].MyString == srcList[1].MyString && !destList[1].MyDate.HasValue);
+        }
+
+        [TestMethod]
+        public void Map_Group_With_Triggers_Alias_And_Exclusions()
+        {
+            var srcList = new List<TestClass>()
+                              {
+                                  new TestClass() { MyInt = 1, MyInt2 = 2, MyString = "Hello", MyDate = DateTime.Now },
+                                  new TestClass() { MyInt = 3, MyInt2 = 4, MyString = "Goodbye", MyDate = DateTime.Now }
+                              };
+            var destList =
+                srcList.MapGroup<TestClassDTO>(
+                    new PropertyNameTriggers { { "MyInt", i => (int)i + 1000 } },
+                    new Aliases { { "SpecialName", "MyInt2" } },
+                    new Exclusions { "MyDate" }).ToList();
+            Assert.AreEqual(1001, destList[0].MyInt);
+            Assert.AreEqual(1003, destList[1].MyInt);
+            Assert.AreEqual(4, destList[1].SpecialName);
+            Assert.AreEqual("Goodbye", destList[1].MyString);
+            Assert.IsFalse(destList[1].MyDate.HasValue);
+
+            var typedList = srcList.MapGroup<TestClassDTO>(new DataTypeTriggers { { typeof(int), i => (int)i + 7000 } }, null, null).ToList();
+            Assert.AreEqual(7001, typedList[0].MyInt);
+            Assert.AreEqual(7003, typedList[1].MyInt);
+            Assert.IsTrue(typedList[1].MyDate.HasValue);
         }
 
         [TestMethod]
