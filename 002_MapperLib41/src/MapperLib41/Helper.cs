@@ -15,7 +15,7 @@ namespace Normeren.Extensions.Mapping {
         internal static bool ContainsExclusion(string propertyName, Exclusions exclusions) {
             if (exclusions.Any(s => s.Contains("*"))) {
                 foreach (var exclusion in exclusions) {
-                    var wildcardRegex = exclusion.Replace("*", ".*");
+                    var wildcardRegex = "^" + exclusion.Replace("*", ".*") + "$";
                     var rgx = new Regex(wildcardRegex);
                     if (rgx.IsMatch(propertyName)) return true;
                 }

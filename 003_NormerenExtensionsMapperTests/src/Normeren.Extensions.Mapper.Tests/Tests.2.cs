@@ -96,7 +96,7 @@ namespace Normeren.Extensions.Mapper.Tests
             {
                 MyString = null,
                 MyNullableInt = 50,
-                MyInt2 = 50
+                MyInt = 50
             };
 
             MapperContext.GetMapper<TestClass, TestClassDTO>()

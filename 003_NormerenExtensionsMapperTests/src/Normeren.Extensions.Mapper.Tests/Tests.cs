@@ -167,6 +167,12 @@ namespace Normeren.Extensions.Mapping.Tests
 
             Assert.AreEqual(src.MyInt, dest.MyInt);
             Assert.AreNotEqual(src.MyInt2, dest.MyInt2);
+
+            var dest2 = new TestClass();
+            Mapper.WithExclusion(src, "*Int").Map(dest2);
+
+            Assert.AreNotEqual(src.MyInt, dest2.MyInt);
+            Assert.AreEqual(src.MyInt2, dest2.MyInt2);
         }
 
         [TestMethod]
