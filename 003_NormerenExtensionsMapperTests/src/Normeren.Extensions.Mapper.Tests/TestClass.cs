@@ -6,53 +6,53 @@ namespace Normeren.Extensions.Mapper.Tests
     {
         private int _x = 0;
 
-        private string a;
+        private string _myString;
 
-        public string MyString { get => a; set => a = value; }
+        public string MyString { get => _myString; set => _myString = value; }
 
-        private int b;
+        private int _myInt;
 
-        public int MyInt { get => b; set => b = value; }
+        public int MyInt { get => _myInt; set => _myInt = value; }
 
-        private int c;
+        private int _myInt2;
 
-        public int MyInt2 { get => c; set => c = value; }
+        public int MyInt2 { get => _myInt2; set => _myInt2 = value; }
 
         public int this[int index]
         {
             get => _x; set => _x = value;
         }
 
-        private int? d;
+        private int? _myNullableInt;
 
-        public int? MyNullableInt { get => d; set => d = value; }
+        public int? MyNullableInt { get => _myNullableInt; set => _myNullableInt = value; }
 
-        private DateTime? e;
+        private DateTime? _myDate;
 
-        public DateTime? MyDate { get => e; set => e = value; }
+        public DateTime? MyDate { get => _myDate; set => _myDate = value; }
     }
 
     public class TestClassDTO
     {
-        private string f;
+        private string _myString;
 
-        public string MyString { get => f; set => f = value; }
+        public string MyString { get => _myString; set => _myString = value; }
 
-        private int g;
+        private int _myInt;
 
-        public int MyInt { get => g; set => g = value; }
+        public int MyInt { get => _myInt; set => _myInt = value; }
 
-        private int? h;
+        private int? _myNullableInt;
 
-        public int? MyNullableInt { get => h; set => h = value; }
+        public int? MyNullableInt { get => _myNullableInt; set => _myNullableInt = value; }
 
-        private DateTime? j;
+        private DateTime? _myDate;
 
-        public DateTime? MyDate { get => j; set => j = value; }
+        public DateTime? MyDate { get => _myDate; set => _myDate = value; }
 
-        private int k;
+        private int _specialName;
 
-        public int SpecialName { get => k; set => k = value; }
+        public int SpecialName { get => _specialName; set => _specialName = value; }
     }
 
     public class ClassWithNoDefaultConstructorX
@@ -62,9 +62,9 @@ namespace Normeren.Extensions.Mapper.Tests
             X = x;
         }
 
-        private int l;
+        private int _x;
 
-        public int X { get => l; set => l = value; }
+        public int X { get => _x; set => _x = value; }
     }
 
     public class ClassWithNoDefaultConstructorY
@@ -74,8 +74,8 @@ namespace Normeren.Extensions.Mapper.Tests
             Y = y;
         }
 
-        private int m;
+        private int _y;
 
-        public int Y { get => m; set => m = value; }
+        public int Y { get => _y; set => _y = value; }
     }
 }
