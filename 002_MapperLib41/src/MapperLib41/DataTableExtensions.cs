@@ -21,20 +21,20 @@ namespace Normeren.Extensions.Mapping {
         }
 
         private static object GetColumnValue(Aliases aliases, PropertyInfo targetProperty, Exclusions exclusions, DataRow sourceRow) {
-            var cv = (object)new NoValue();
+            object columnValue = new NoValue();
             if (aliases != null && aliases.Keys.Contains(targetProperty.Name)) {
                 if (exclusions == null || !Helper.ContainsExclusion(aliases[targetProperty.Name], exclusions)) {
-                    cv = sourceRow[aliases[targetProperty.Name]];
+                    columnValue = sourceRow[aliases[targetProperty.Name]];
                 }
             }
             else if (aliases == null || !aliases.Values.Contains(targetProperty.Name)) {
                 if (exclusions == null || !Helper.ContainsExclusion(targetProperty.Name, exclusions)) {
                     if (sourceRow.Table.Columns.Contains(targetProperty.Name)) {
-                        cv = sourceRow[targetProperty.Name];
+                        columnValue = sourceRow[targetProperty.Name];
                     }
                 }
             }
-            return cv;
+            return columnValue;
         }
 
         public static IEnumerable<T> MapToObjectList<T>(this DataTable source, DataTypeTriggers dataTypeTriggers, Aliases aliases, Exclusions exclusions = null) where T : new() {

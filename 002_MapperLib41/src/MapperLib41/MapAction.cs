@@ -34,8 +34,7 @@ namespace Normeren.Extensions.Mapping {
                 if (IsFlattenedProperty(targetProperty, out sourceFlatteningProperty)) {
                     if (Exclusions == null || !Exclusions.Contains(sourceFlatteningProperty)) {
                         if (FlattenExclusions == null || !FlattenExclusions.ContainsKey(sourceFlatteningProperty) || !FlattenExclusions[sourceFlatteningProperty].Contains(targetProperty.Name)) {
-                            PropertyInfo sourceCollectionProperty = null;
-                            sourceCollectionProperty = SourceType.GetProperty(sourceFlatteningProperty);
+                            PropertyInfo sourceCollectionProperty = SourceType.GetProperty(sourceFlatteningProperty);
                             var flattenedSource = sourceCollectionProperty.GetValue(Source, null);
                             if (flattenedSource != null) {
                                 var targetPropertyName = targetProperty.Name.Substring(FlattenPrefixes[sourceFlatteningProperty].Length);
