@@ -6,13 +6,13 @@ using System.Linq.Expressions;
 namespace Normeren.Extensions.Mapping {
     public class EnumerationMapAction : MapAction {
 
-        internal IEnumerable<object> SourceEnumaration { get; set; }
+        internal IEnumerable<object> SourceEnumeration { get; set; }
 
         public IEnumerable<T> Map<T>() where T : new() {
 
             if (Source == null) return null;
 
-            return SourceEnumaration.Select(o => {
+            return SourceEnumeration.Select(o => {
                 var m = new MapAction { Source = o, SourceType = o.GetType(), Aliases = Aliases, DataTypeTriggers = DataTypeTriggers, Exclusions = Exclusions, PropertyNameTriggers = PropertyNameTriggers, FlattenExclusions = FlattenExclusions, FlattenPrefixes = FlattenPrefixes, FlatteningFunc = FlatteningFunc };
                 return m.Map<T>();
             }).ToList();

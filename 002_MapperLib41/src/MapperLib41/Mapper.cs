@@ -133,7 +133,7 @@ namespace Normeren.Extensions.Mapping {
         }
 
         public static EnumerationMapAction ForGroup<T>(this IEnumerable<T> sourceEnumeration) where T : class, new() {
-            EnumerationMapAction mapAction = new EnumerationMapAction() { Source = sourceEnumeration, SourceType = typeof(T), SourceEnumaration = sourceEnumeration };
+            EnumerationMapAction mapAction = new EnumerationMapAction() { Source = sourceEnumeration, SourceType = typeof(T), SourceEnumeration = sourceEnumeration };
             return mapAction;
         }
 
